@@ -1,0 +1,48 @@
+using System.Reflection.Metadata.Ecma335;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using Xact.Calculations;
+using Xact.Models;
+
+namespace Xact.Controls;
+
+public partial class XactCalibrationPicker : UserControl {
+    public XactCalibrationPicker() {
+        // Set before InitializeComponent so the bindings in the markup resolve against the control
+        // itself; this means a DataContext set from outside is replaced.
+        DataContext = this;
+        InitializeComponent();
+    }
+
+    public static readonly DependencyProperty CalibrationProviderProperty =
+        DependencyProperty.Register( 
+            nameof( CalibrationProvider ), 
+            typeof( CalibrationProvider ), 
+            typeof( XactCalibrationPicker ),
+            new PropertyMetadata( OnCalibrationProviderChanged )
+        );
+
+    public CalibrationProvider CalibrationProvider {
+        get => (CalibrationProvider)GetValue( CalibrationProviderProperty );
+        set => SetValue( CalibrationProviderProperty, value );
+    }
+
+    /// <summary>
+    /// Also runs when the property is cleared; a null provider then reaches SetBinding, which does
+    /// not accept a null target.
+    /// </summary>
+    private static void OnCalibrationProviderChanged( DependencyObject d, DependencyPropertyChangedEventArgs e ) {
+        var instance = d as XactCalibrationPicker;
+
+        // The binding goes on the provider, with the combo box as its source, so the selected item
+        // is pushed into the provider's Calibration and a change in the provider moves the
+        // selection. A provider that was replaced keeps its earlier binding.
+        BindingOperations.SetBinding( instance.CalibrationProvider, CalibrationProvider.CalibrationProperty, new Binding() {
+            Source = instance.CalibrationComboBox,
+            Path = new PropertyPath( Selector.SelectedItemProperty ),
+            Mode = BindingMode.TwoWay
+        } );
+    }
+}

@@ -1,0 +1,10 @@
+namespace Xact.Models
+{
+	/// <summary>
+	/// Creates new test samples.
+	/// </summary>
+	public interface ITestSampleProvider
+	{
+		public TestSample NewSample();
+	}
+}

@@ -1,0 +1,14 @@
+namespace Xact
+{
+	/// <summary>
+	/// Measurement techniques exchanged between publisher and listener.
+	/// </summary>
+	public enum XactMBusMeasurementTechnique
+	{
+		NONE,
+		BRINELL,
+		VICKERS,
+		KNOOP,
+		ROCKWELL
+	}
+}

@@ -1,0 +1,10 @@
+namespace Xact
+{
+	/// <summary>
+	/// Announces the active measurement technique to listeners.
+	/// </summary>
+	public interface XactPublisher
+	{
+		void PublishActiveMeasurementTechnique(XactMBusMeasurementTechnique xactMBusMeasurementTechnique);
+	}
+}

@@ -1,0 +1,12 @@
+namespace Xact
+{
+	/// <summary>
+	/// Visual themes the user can choose.
+	/// </summary>
+	public enum XactThemes
+	{
+		Default,
+		TORSATRA,
+		TELROLIX
+	}
+}

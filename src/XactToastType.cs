@@ -1,0 +1,12 @@
+namespace Xact
+{
+	/// <summary>
+	/// Severity of a toast notification.
+	/// </summary>
+	public enum XactToastType
+	{
+		ERROR,
+		WARNING,
+		INFO
+	}
+}
