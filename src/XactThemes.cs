@@ -7,6 +7,7 @@ namespace Xact
 	{
 		Default,
 		TORSATRA,
-		TELROLIX
+		TELROLIX,
+		UTS
 	}
 }

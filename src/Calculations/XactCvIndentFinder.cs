@@ -155,8 +155,8 @@ namespace Xact.Calculations
 		}
 
 		/// <summary>
-		/// Starts the tool and returns without waiting; results arrive through the process events
-		/// on the UI thread.
+		/// Starts the tool and returns without waiting; the result is parsed on the UI thread once
+		/// the process has exited and its output has been read to the end.
 		/// </summary>
 		public void FindIndent(BitmapSource visual)
 		{
@@ -188,20 +188,19 @@ namespace Xact.Calculations
 			Process proc = new Process();
 			proc.OutputDataReceived += Bcproc_OutputDataReceived;
 			proc.ErrorDataReceived += Bcproc_ErrorDataReceived;
-			proc.Exited += Bcproc_Exited;
 			proc.StartInfo = start;
 
 			Logger.I("Starting detection...");
 			// Set before the process starts, so listeners see the busy state before any output
 			// arrives. Bcproc_Exited sets it back.
 			IsIdle = false;
-			// Collected output is cleared for each run, because the exit handler parses whatever
-			// has built up.
+			// Collected output is cleared for each run; Bcproc_Exited parses it once the process and
+			// its redirected output have finished.
 			XactcvOutput = "";
 			proc.Start();
 			proc.BeginOutputReadLine();
 			proc.BeginErrorReadLine();
-			proc.WaitForExitAsync();
+			proc.WaitForExitAsync().ContinueWith(_ => Bcproc_Exited(proc, EventArgs.Empty));
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using Quararex.Druid.Test;
 using Xact.CommandVisibility;
 
 namespace Xact.CommandVisibility;

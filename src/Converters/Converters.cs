@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
-using QRCoder;
 using Xact.Calculations;
 using Xact.Exceptions;
 using Xact.Models;

@@ -1,6 +1,6 @@
 using Microsoft.Data.Sqlite;
 using System.Data.Common;
-using XactFiles = XactClasses.XactFiles;
+using System;
 using System.Text.RegularExpressions;
 using Xact.Controls;
 

@@ -1,3 +1,4 @@
+using System;
 using Xact.MainDB;
 using Xact.Models;
 using Microsoft.Data.Sqlite;

@@ -563,6 +563,7 @@ WHERE
                             // type, so the type must be set before samples are loaded.
                             testRecord.TestSamples.Add(new SingleDimensionSample() {
                                 ID = reader.GetString(0),
+                                IsNew = false,
                                 Result = reader.GetDouble(1),
                                 Load = ServiceFactory.TestLoadServices[testRecord.TestType].Get(reader.GetString(2)),
                                 Dimention = reader.GetDouble(3),

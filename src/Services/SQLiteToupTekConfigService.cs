@@ -147,7 +147,7 @@ WHERE    id=@id";
             using (var dr = cmd.ExecuteReader())
             {
                 while (dr.Read())
-                    LoadModel(PopulateModel(dr, model));
+                    PopulateModel(dr, model);
             }
         }
     }

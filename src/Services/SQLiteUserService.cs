@@ -118,7 +118,7 @@ WHERE
     
     protected override void InsertModel(User model)
     {
-        if(0 == Models.Count)
+        if(1 == Models.Count)
             model.IsSuperUser = true;
         using (var cmd = SQLiteMainDB.NewCommand())
         {

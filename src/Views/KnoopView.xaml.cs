@@ -3,17 +3,11 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using AppView;
-using Tc.Cv;
 using Xact.Cameras;
 using Xact.Calculations;
 using Xact.Models;
-using Tc.Profilometer;
 using System.Windows.Controls.Primitives;
 using System.IO;
-using Tc.Images.Filing;
-using Xact.Filing;
-using Xact.Utilities.EnvironmentDataDisplay;
-using Xact.Measurements.Transducers.MitutoyoMu_Checker;
 
 namespace Xact.Views
 {

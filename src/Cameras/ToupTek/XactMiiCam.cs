@@ -7,7 +7,7 @@ using System.Drawing.Imaging;
 using Xact.Models;
 using Xact.Services;
 
-using XactDiag;
+using static Xact.XactDiag;
 
 using Miicam = libtoupcam.libtoupcam;
 

@@ -1,0 +1,8 @@
+using Xact.Models;
+
+namespace Xact.Services
+{
+	public interface IBrinellIndentorService : IXactService<BrinellIndentor>
+	{
+	}
+}
