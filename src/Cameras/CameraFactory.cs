@@ -8,9 +8,9 @@ namespace Xact.Cameras
         public static readonly DependencyProperty MainCameraProperty =
            DependencyProperty.Register("MainCamera", typeof(XactCam), typeof(CameraFactory), new PropertyMetadata());
 
-        public static CameraFactory Instance { get; } = new CameraFactory();
-
         private static readonly XactCam DummyCamera = new DummyCam();
+
+        public static CameraFactory Instance { get; } = new CameraFactory();
         /// <summary>
         /// Order matters: discovery takes the first camera whose ProbeArrival returns true, so the
         /// dummy must stay last; it always answers true and ends the search.
