@@ -15,6 +15,7 @@ namespace Xact.Views
     {
         public CompanyProfileView()
         {
+            DataContext = ServiceFactory.CompanyProfileService.Profile;
             InitializeComponent();
         }
 
