@@ -78,14 +78,14 @@ namespace Xact.Reports
             XColor.FromArgb(128, 128, 128),// Grey
             XColor.FromArgb(0, 0, 0)// Black
         };
-        private static readonly XFont Font10 = new("RobotoBold", 14, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Font20 = new("RobotoRegular", 12, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Font25 = new("RobotoRegular", 10, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Font30 = new("RobotoRegular", 8, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Font40 = new("RobotoRegular", 6, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Font50 = new("RobotoRegular", 4, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Icon20 = new("FontAwesomeLight", 12, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-        private static readonly XFont Icon25 = new("FontAwesomeLight", 10, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font10 = new("RobotoBold", 14, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font20 = new("RobotoRegular", 12, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font25 = new("RobotoRegular", 10, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font30 = new("RobotoRegular", 8, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font40 = new("RobotoRegular", 6, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Font50 = new("RobotoRegular", 4, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Icon20 = new("FontAwesomeLight", 12, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+        private static readonly XFont Icon25 = new("FontAwesomeLight", 10, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
         private XGraphics CurrentPage;
         private double PageYRegister;
         private readonly TestReportConfiguration ReportConfiguration;
@@ -316,8 +316,6 @@ namespace Xact.Reports
                 switch (testRecord.TestType)
                 {
                     case TestRecordType.VICKERS:
-                    case TestRecordType.BVICKERS:
-                    case TestRecordType.MICROVICKERS:
                         // Non-Vickers types only get an empty box. A Vickers sample that is not a
                         // SingleDimensionSample arrives here as null.
                         DrawVickersSample(SampleLocation, testRecord.TestSamples[TempArrayIndex] as SingleDimensionSample, SampleCounter + 1);
@@ -331,7 +329,7 @@ namespace Xact.Reports
                     // After each full row of three the next row goes down, or onto a new page when
                     // the next row would cross the footer cutoff. NewPageGraphics resets
                     // PageYRegister below the header.
-                    if (PageYRegister + SampleHeight > PageCutoffVertical)
+                    if (PageYRegister + 2 * SampleHeight + FromMillimeter(2) > PageCutoffVertical)
                         NewPageGraphics();
                     else
                         PageYRegister += SampleHeight + FromMillimeter(2);
