@@ -75,3 +75,19 @@ public class InfrastructureTests
         Assert.Equal([XactMBusMeasurementTechnique.KNOOP], received);
     }
 }
+
+public class StaticTextTests
+{
+    [Fact]
+    public void EveryTextIsFoundAndTheFileFiltersArePairs()
+    {
+        foreach (var property in typeof(Xact.Properties.StaticText.StaticText).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            Assert.False(string.IsNullOrEmpty((string?)property.GetValue(null)), property.Name);
+
+        // CompanyProfileView selects the sixth filter.
+        string[] pictureFilter = Xact.Properties.StaticText.StaticText.CompanyProfileViewXamlPictureFiles.Split('|');
+        Assert.True(pictureFilter.Length >= 12 && pictureFilter.Length % 2 == 0);
+        Assert.Equal(2, Xact.Properties.StaticText.StaticText.TestRecordListViewXamlPdfFile.Split('|').Length);
+        Assert.Equal(2, Xact.Properties.StaticText.StaticText.CalibrationListViewXamlCalibrationFile.Split('|').Length);
+    }
+}
