@@ -298,6 +298,17 @@ public class Session : DependencyObject
     }
   }
 
+  /// <summary>
+  /// These static fields must stay above the DependencyProperty registrations that take them as
+  /// defaults (ActiveUnitConverter, ActiveAngleConverter): static initializers run in text order,
+  /// so placed below those registrations they would still be null there and the properties would
+  /// start as null.
+  /// </summary>
+  private static Controls.IDoubleConverter metricConverter = new MetricConverter();
+  private static Controls.IDoubleConverter imperialConverter = new ImperialConverter();
+  private static Controls.IDoubleConverter degreeConverter = new DegreeConverter();
+  private static Controls.IDoubleConverter radianConverter = new RadianConverter();
+
   public static readonly DependencyProperty ActiveUnitConverterProperty =
     DependencyProperty.Register("ActiveUnitConverter",
       typeof(Controls.IDoubleConverter),
@@ -588,16 +599,6 @@ public class Session : DependencyObject
       return value;
     }
   }
-
-  /// <summary>
-  /// These static fields are placed after the DependencyProperty registrations that use them as
-  /// defaults. Static initializers run in text order, so those defaults read null. Any reordering
-  /// changes what they hold.
-  /// </summary>
-  private static Controls.IDoubleConverter metricConverter = new MetricConverter();
-  private static Controls.IDoubleConverter imperialConverter = new ImperialConverter();
-  private static Controls.IDoubleConverter degreeConverter = new DegreeConverter();
-  private static Controls.IDoubleConverter radianConverter = new RadianConverter();
 
   public enum AngleType
   {

@@ -16,6 +16,8 @@ namespace Xact.Views
         public DiagView()
         {
             Resources.Add("LogLevelToBrush", new XactDiag.LogLevelToBrushConverter());
+            // Log lines carry UTC times; the list shows local ones.
+            Resources.Add("UtcToLocal", new Converters.UtcToLocalConverter());
             InitializeComponent();
             XactDiag.Appender.Appenders.Add(this);
         }
