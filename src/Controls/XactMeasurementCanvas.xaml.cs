@@ -129,25 +129,39 @@ namespace Xact.Controls
         }
 
         /// <summary>
-        /// The cameras raise their events on the UI thread. A frame of a new size moves the reticle
-        /// lines to a box around the middle of the image, as their old positions mean nothing on it.
+        /// The cameras raise their events on the UI thread. The first frame puts the reticle lines
+        /// in a box around its middle; a frame of another size (a still after live frames) rescales
+        /// them, so they stay on the same spot of the picture and RealAverage does not change.
         /// </summary>
         private void Camera_OnImageEvent(object? sender, XactCam.OnImageEventArgs e)
         {
             BitmapSource frame = e.Image;
             frame.Freeze();
-            Visual = frame;
-            VisualImage.Source = frame;
-            if (frame.PixelWidth != FrameGrid.Width || frame.PixelHeight != FrameGrid.Height)
+            if (frame.PixelWidth != SourceImageWidth || frame.PixelHeight != FrameGrid.Height)
             {
+                if (Visual == null)
+                {
+                    LeftReticleLine.Position = frame.PixelWidth / 4.0;
+                    RightReticleLine.Position = frame.PixelWidth * 3 / 4.0;
+                    TopReticleLine.Position = frame.PixelHeight / 4.0;
+                    BottomReticleLine.Position = frame.PixelHeight * 3 / 4.0;
+                }
+                else
+                {
+                    double scaleX = frame.PixelWidth / SourceImageWidth;
+                    double scaleY = frame.PixelHeight / FrameGrid.Height;
+                    LeftReticleLine.Position *= scaleX;
+                    RightReticleLine.Position *= scaleX;
+                    TopReticleLine.Position *= scaleY;
+                    BottomReticleLine.Position *= scaleY;
+                }
                 FrameGrid.Width = frame.PixelWidth;
                 FrameGrid.Height = frame.PixelHeight;
                 SourceImageWidth = frame.PixelWidth;
-                LeftReticleLine.Position = frame.PixelWidth / 4.0;
-                RightReticleLine.Position = frame.PixelWidth * 3 / 4.0;
-                TopReticleLine.Position = frame.PixelHeight / 4.0;
-                BottomReticleLine.Position = frame.PixelHeight * 3 / 4.0;
+                UpdateRealAverage();
             }
+            Visual = frame;
+            VisualImage.Source = frame;
         }
 
         #endregion
