@@ -91,8 +91,8 @@ namespace AppView
             BottomMenuPanel.Children.Clear();
             masterViews.Clear();
 
-            // AddView<VickersView>(MenuGroup.Testing, StaticText.AppView_VickersButton_Content, "\uF219", new VickersVisibilityDecider());
-            // AddView<KnoopView>(MenuGroup.Testing, StaticText.AppView_KnoopButton_Content, "\uF3A5", new KnoopVisibilityDecider());
+            AddView<VickersView>(MenuGroup.Testing, StaticText.AppView_VickersButton_Content, "\uF219", new VickersVisibilityDecider());
+            AddView<KnoopView>(MenuGroup.Testing, StaticText.AppView_KnoopButton_Content, "\uF3A5", new KnoopVisibilityDecider());
             // AddView<TestRecordListView>(MenuGroup.Testing, StaticText.AppView_TestRecordsButton_Content, "\uF15C", null);
             // AddView<CalibrationListView>(MenuGroup.Settings, StaticText.AppView_CalibrationButton_Content, "\uF545", null);
             // AddView<ToupTekConfigView>(MenuGroup.Settings, StaticText.AppView_CamConfigButton_Content, "\uF030", new XactSUCommandVisibilityDecider());
