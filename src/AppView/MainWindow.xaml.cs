@@ -93,11 +93,11 @@ namespace AppView
 
             AddView<VickersView>(MenuGroup.Testing, StaticText.AppView_VickersButton_Content, "\uF219", new VickersVisibilityDecider());
             AddView<KnoopView>(MenuGroup.Testing, StaticText.AppView_KnoopButton_Content, "\uF3A5", new KnoopVisibilityDecider());
-            // AddView<TestRecordListView>(MenuGroup.Testing, StaticText.AppView_TestRecordsButton_Content, "\uF15C", null);
-            // AddView<CalibrationListView>(MenuGroup.Settings, StaticText.AppView_CalibrationButton_Content, "\uF545", null);
-            // AddView<ToupTekConfigView>(MenuGroup.Settings, StaticText.AppView_CamConfigButton_Content, "\uF030", new XactSUCommandVisibilityDecider());
-            // AddView<CompanyProfileView>(MenuGroup.Settings, StaticText.AppView_CompanyProfileButton_Content, "\uF1AD", new XactAdminCommandVisibilityDecider());
-            // AddView<UserListView>(MenuGroup.Settings, StaticText.AppView_OperatorsButton_Content, "\uF0C0", new XactAdminCommandVisibilityDecider());
+            AddView<TestRecordListView>(MenuGroup.Testing, StaticText.AppView_TestRecordsButton_Content, "\uF15C", null);
+            AddView<CalibrationListView>(MenuGroup.Settings, StaticText.AppView_CalibrationButton_Content, "\uF545", null);
+            AddView<ToupTekConfigView>(MenuGroup.Settings, StaticText.AppView_CamConfigButton_Content, "\uF030", new XactSUCommandVisibilityDecider());
+            AddView<CompanyProfileView>(MenuGroup.Settings, StaticText.AppView_CompanyProfileButton_Content, "\uF1AD", new XactAdminCommandVisibilityDecider());
+            AddView<UserListView>(MenuGroup.Settings, StaticText.AppView_OperatorsButton_Content, "\uF0C0", new XactAdminCommandVisibilityDecider());
             AddAction(StaticText.AppView_LogoutButton_Content, "\uF2F5", Logout);
 
             foreach (var (title, entries) in menuGroups.Values)
