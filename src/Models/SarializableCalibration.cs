@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Xact.Exceptions;
 using Xact.Services;
 
 namespace Xact.Models
@@ -42,13 +43,14 @@ namespace Xact.Models
 
         /// <summary>
         /// A new calibration with a new ID. With no objective of that magnification on this
-        /// machine, Objective is null.
+        /// machine it throws, since a calibration without an objective breaks FindCalibration.
         /// </summary>
         public Calibration GenerateCalibration()
         {
             return new Calibration()
             {
-                Objective = ServiceFactory.ObjectiveService.Models.FirstOrDefault(objective => objective.Magnification == ObjectiveMagnification),
+                Objective = ServiceFactory.ObjectiveService.Models.FirstOrDefault(objective => objective.Magnification == ObjectiveMagnification)
+                    ?? throw new XactException($"No objective of magnification {ObjectiveMagnification}"),
                 UnitRealLength = UnitRealLength,
                 UnitMeasuredLength = UnitMeasuredLength,
                 SourceResolutionWidth = SourceResolutionWidth,
