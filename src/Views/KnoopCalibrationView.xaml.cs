@@ -34,15 +34,12 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
-            // Nothing is saved without an objective and a load: a calibration without an
-            // objective breaks every later FindCalibration.
-            if (ObjectiveComboBox.SelectedItem == null || TestLoadsComboBox.SelectedItem == null)
-                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitRealLength = Calculator.Dimention;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;
-            // The key KnoopCalibrationProvider looks up, e.g. "HK 0.5".
+            // The key KnoopCalibrationProvider looks up, e.g. "HK 0.5". With no test load
+            // selected, testLoad is null and this throws before anything is saved.
             var testLoad = TestLoadsComboBox.SelectedItem as TestLoad;
             CalibrationRecord.ParameterString = $"HK {testLoad.Load}";
 

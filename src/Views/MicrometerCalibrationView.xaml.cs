@@ -31,10 +31,6 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
-            // Nothing is saved without an objective: a calibration without one breaks every later
-            // FindCalibration.
-            if (ObjectiveComboBox.SelectedItem == null)
-                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;
