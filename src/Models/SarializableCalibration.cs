@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Xact.Exceptions;
 using Xact.Services;
 
 namespace Xact.Models
@@ -43,14 +42,13 @@ namespace Xact.Models
 
         /// <summary>
         /// A new calibration with a new ID. With no objective of that magnification on this
-        /// machine it throws, since a calibration without an objective breaks FindCalibration.
+        /// machine, Objective is null.
         /// </summary>
         public Calibration GenerateCalibration()
         {
             return new Calibration()
             {
-                Objective = ServiceFactory.ObjectiveService.Models.FirstOrDefault(objective => objective.Magnification == ObjectiveMagnification)
-                    ?? throw new XactException($"No objective of magnification {ObjectiveMagnification}"),
+                Objective = ServiceFactory.ObjectiveService.Models.FirstOrDefault(objective => objective.Magnification == ObjectiveMagnification),
                 UnitRealLength = UnitRealLength,
                 UnitMeasuredLength = UnitMeasuredLength,
                 SourceResolutionWidth = SourceResolutionWidth,
