@@ -108,10 +108,10 @@ namespace Xact.Reports
         private double PrintableWidth => PageWidth - (LeftMargin + RightMargin);
         private double PrintableHeight => PageHeight - (TopMargin + BottomMargin);
         /// <summary>
-        /// Content must stay above this line so it clears the footer. The 13 points are roughly the
-        /// footer text plus logo.
+        /// Content must stay above this line so it clears the footer. The 13 points above the
+        /// bottom margin are roughly the footer text plus logo.
         /// </summary>
-        private double PageCutoffVertical => PageHeight - (13 + FromMillimeter(1));
+        private double PageCutoffVertical => PageHeight - (BottomMargin + 13 + FromMillimeter(1));
         private static readonly IValueConverter ValidationResultConverter = new ValidationResultConverter();
         private static readonly IValueConverter TestRecordTypeConverter = new TestRecordTypeConverter();
         private static readonly IValueConverter ValidationResultToColorConverter = new ValidationResultToColorConverter();
@@ -363,8 +363,9 @@ namespace Xact.Reports
                 if (minv > tr.MinResult) minv = tr.MinResult;
             }
             // One tenth of the span between the whole numbers around the extremes. Example: min
-            // 41.3 and max 58.7 give (59 - 41) / 10 = 1.8. If every result is a whole number and
-            // they are all equal, this is zero, and the divisions below become NaN or infinite.
+            // 41.3 and max 58.7 give (59 - 41) / 10 = 1.8. When every result is the same, the
+            // whole numbers on either side widen the span, so the axis does not shrink to nothing.
+            if (maxv == minv) { minv -= 1; maxv += 1; }
             var valSubDiv = (SysMath.Ceiling(maxv) - SysMath.Floor(minv)) / 10;
 
             // Snaps the axis ends outward to multiples of valSubDiv so the tick labels come out
@@ -598,9 +599,9 @@ namespace Xact.Reports
             {
                 TestRecord tr = TestRecords[i];
 
-                // Starts a new page unless about 15 mm of space remains for the info block. Sample
-                // rows paginate on their own.
-                if (PageYRegister + FromMillimeter(15) > PageCutoffVertical)
+                // Starts a new page unless the info block, the "Samples" heading and the first row
+                // of samples fit. Later sample rows paginate on their own.
+                if (PageYRegister + 2 * Font20.Height + 4 * Font30.Height + FromMillimeter(5) + SampleHeight > PageCutoffVertical)
                     NewPageGraphics();
 
                 DrawTestInfo(tr, i);
