@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Microsoft.Data.Sqlite;
 using Xact;
 using Xact.MainDB;
@@ -10,14 +9,8 @@ namespace Xact.Tests;
 /// <summary>
 /// The schema that the connection builds on a fresh main.db, as the services read it.
 /// </summary>
-public class DatabaseTests
+public class DatabaseTests : IClassFixture<MainDbMovedAside>
 {
-    static DatabaseTests()
-    {
-        XactFiles.InitializeFolders();
-        File.Delete(XactFiles.DataBaseFile("main.db"));
-    }
-
     private static List<string> Column(string sql, params (string, object)[] parameters)
     {
         using SqliteCommand cmd = SQLiteMainDB.NewCommand();

@@ -7,14 +7,12 @@ using Xunit;
 
 namespace Xact.Tests;
 
-public class InfrastructureTests
+public class InfrastructureTests : IClassFixture<ConfigMovedAside>
 {
     [Fact]
     public void MissingConfigFileEnablesEveryFeatureAndIsWritten()
     {
-        XactFiles.InitializeFolders();
         string configPath = XactFiles.ConfigFile("xact.config.json");
-        File.Delete(configPath);
 
         foreach (XactFeatures feature in Enum.GetValues<XactFeatures>())
             Assert.True(XactConfigManager.IsFeatureEnabled(feature));
