@@ -29,9 +29,10 @@ namespace Xact.MainDB
 				};
 				_Connection.Open();
 				// This registers the REGEXP function that SQL text can call on this connection.
-				// The match ignores case. It is registered before any update runs, so update SQL
-				// may use it too.
-				_Connection.CreateFunction("REGEXP", (string input, string patern)
+				// SQLite turns "text REGEXP pattern" into REGEXP(pattern, text), so the pattern
+				// comes first. The match ignores case. It is registered before any update runs, so
+				// update SQL may use it too.
+				_Connection.CreateFunction("REGEXP", (string patern, string input)
 					=> Regex.IsMatch(input, patern, RegexOptions.IgnoreCase));
 
 				// A stored revision above the last index means a newer build wrote the schema.
@@ -57,7 +58,18 @@ namespace Xact.MainDB
 					// wrong index stops the upgrade before it touches the file.
 					if(i != Updates[i].Revision) throw new Exception("DB update out of order");
 
-					Updates[i].Apply(Connection);
+					try
+					{
+						Updates[i].Apply(Connection);
+					}
+					catch
+					{
+						// A failed step drops the connection, so the next access opens it again
+						// and retries the upgrade instead of running against an outdated schema.
+						_Connection.Dispose();
+						_Connection = null;
+						throw;
+					}
 				}
 
 				// This class' connection takes ownership of all database wide operations.

@@ -55,7 +55,7 @@ namespace Xact.Services
 
 		protected override void DeleteModel(BrinellTestMethod model)
 		{
-			var cmd = SQLiteMainDB.NewCommand();
+			using var cmd = SQLiteMainDB.NewCommand();
 			cmd.CommandText = "DELETE FROM brinell_test_method WHERE id=@id";
 			cmd.Parameters.AddWithValue("@id", model.ID);
 			cmd.Prepare();

@@ -53,7 +53,7 @@ namespace Xact.Services
 
 		protected override void DeleteModel(BrinellIndentor model)
 		{
-			var cmd = SQLiteMainDB.NewCommand();
+			using var cmd = SQLiteMainDB.NewCommand();
 			cmd.CommandText = "DELETE FROM brinell_indentor WHERE id=@id";
 			cmd.Parameters.AddWithValue("@id", model.ID);
 			cmd.Prepare();

@@ -55,7 +55,7 @@ namespace Xact.Services
                 
                 // FileMode.Create truncates an existing logo, so a save overwrites the previous
                 // image.
-                using (var f = new FileStream(GetLogoUri(model).AbsolutePath, FileMode.Create))
+                using (var f = new FileStream(GetLogoUri(model).LocalPath, FileMode.Create))
                 {
                     encoder.Save(f);
                     f.Close();
@@ -81,7 +81,7 @@ namespace Xact.Services
                 // be overwritten or deleted.
                 BitmapImage biImg = new();
                 biImg.BeginInit();
-                biImg.StreamSource = new MemoryStream(File.ReadAllBytes(GetLogoUri(model).AbsolutePath));
+                biImg.StreamSource = new MemoryStream(File.ReadAllBytes(GetLogoUri(model).LocalPath));
                 biImg.EndInit();
 
                 model.Logo = biImg;
@@ -100,14 +100,14 @@ namespace Xact.Services
         /// </summary>
         protected override void DeleteModel(CompanyProfile model)
         {
-            var cmd = SQLiteMainDB.NewCommand();
+            using var cmd = SQLiteMainDB.NewCommand();
             cmd.CommandText = "DELETE FROM company_profile WHERE id=@id";
             cmd.Parameters.AddWithValue("@id", model.ID);
             cmd.Prepare();
             cmd.ExecuteNonQuery();
 
             // delete logo
-            File.Delete(GetLogoUri(model).AbsolutePath);
+            File.Delete(GetLogoUri(model).LocalPath);
         }
 
         protected override void InsertModel(CompanyProfile model)

@@ -62,12 +62,9 @@ namespace Xact.Services
             }
         }
 
-        /// <summary>
-        /// The command here is not disposed, unlike in the other methods.
-        /// </summary>
         protected override void DeleteModel(Objective model)
         {
-            var cmd = SQLiteMainDB.NewCommand();
+            using var cmd = SQLiteMainDB.NewCommand();
             cmd.CommandText = "DELETE FROM objective WHERE id=@id";
             cmd.Parameters.AddWithValue("@id", model.ID);
             cmd.Prepare();

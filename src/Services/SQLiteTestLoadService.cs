@@ -76,7 +76,7 @@ namespace Xact.Services
 
         protected override void DeleteModel(TestLoad model)
         {
-            var cmd = SQLiteMainDB.NewCommand();
+            using var cmd = SQLiteMainDB.NewCommand();
             cmd.CommandText = "DELETE FROM test_load WHERE id=@id";
             cmd.Parameters.AddWithValue("@id", model.ID);
             cmd.Prepare();

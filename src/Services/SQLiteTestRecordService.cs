@@ -144,6 +144,11 @@ VALUES(
                     // Commit comes only after every sample row and image has been written; any
                     // exception from them reaches the catch and rolls back the record insert too.
                     command.Transaction.Commit();
+                    // A new sample is marked as stored only once this commit has kept its row; the
+                    // next Save then issues an UPDATE for it. After a rollback the new samples stay
+                    // new, so the next Save inserts them again.
+                    foreach (TestSample sample in model.TestSamples)
+                        sample.IsNew = false;
                 }
                 catch
                 {
@@ -200,6 +205,11 @@ WHERE
                     }
 
                     command.Transaction.Commit();
+                    // A new sample is marked as stored only once this commit has kept its row; the
+                    // next Save then issues an UPDATE for it. After a rollback the new samples stay
+                    // new, so the next Save inserts them again.
+                    foreach (TestSample sample in model.TestSamples)
+                        sample.IsNew = false;
                 }
                 catch
                 {
@@ -311,7 +321,7 @@ WHERE
                         where += " AND ";
                     }
 
-                    where += " REGEXP(test_name, @test_name)";
+                    where += " test_name REGEXP @test_name";
                     command.Parameters.AddWithValue("@test_name", testId);
                 }
 
@@ -322,7 +332,7 @@ WHERE
                         where += " AND ";
                     }
 
-                    where += " REGEXP(part_name, @part_name)";
+                    where += " part_name REGEXP @part_name";
                     command.Parameters.AddWithValue("@part_name", partId);
                 }
 
@@ -513,9 +523,9 @@ AND
 
                 var encoder = new JpegBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(model.Visual));
-                // AbsolutePath is percent-encoded, so a sample folder whose path contains spaces
-                // or other escaped characters would give a path that differs from the real file.
-                using (var fs = new FileStream(GetSampleVisualUri(model).AbsolutePath, FileMode.Create))
+                // LocalPath, unlike the percent-encoded AbsolutePath, is the real file's path even
+                // when the sample folder's path contains spaces or other escaped characters.
+                using (var fs = new FileStream(GetSampleVisualUri(model).LocalPath, FileMode.Create))
                 {
                     encoder.Save(fs);
                     fs.Close();
@@ -649,15 +659,6 @@ WHERE
                     // The image file lies outside the database transaction, so a rollback after
                     // this point leaves the file written on disk.
                     SaveSampleVisual(sample);
-
-                    // A new sample is marked as stored only after its INSERT succeeded; the next
-                    // Save then issues an UPDATE for it. If a later sample fails and the
-                    // transaction rolls back, the samples already marked keep IsNew false even
-                    // though their rows were undone.
-                    if (sample.IsNew)
-                    {
-                        sample.IsNew = false;
-                    }
                 }
             }
         }

@@ -29,7 +29,7 @@ FROM
 
     protected override void DeleteModel(ToupTekConfig model)
     {
-        SqliteCommand cmd = SQLiteMainDB.NewCommand();
+        using SqliteCommand cmd = SQLiteMainDB.NewCommand();
         
         cmd.CommandText = "DELETE FROM touptek_config WHERE id=@id";
         cmd.Parameters.AddWithValue("@id", model.ID);

@@ -33,25 +33,41 @@ class SQLiteUserService : XactService<User>, IUserService
     };
 
 
-    static string PasswordHash(string password)
+    /// <summary>
+    /// A password is stored as "salt:hash": a random salt and the PBKDF2 (SHA-256) hash of the
+    /// password with that salt, both in Base64.
+    /// </summary>
+    static string PasswordHash(string password, byte[]? salt = null)
     {
-    	var sha = SHA256.Create();
-        return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(password)));
+        salt ??= RandomNumberGenerator.GetBytes(16);
+        return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(
+            Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000, HashAlgorithmName.SHA256, 32));
+    }
+
+    /// <summary>
+    /// A stored hash without a salt is a plain SHA-256 in Base64, as passwords were stored before
+    /// (and the built-in administrator's still is), and is checked as such.
+    /// </summary>
+    static bool PasswordMatches(string password, string? passwordHash)
+    {
+        string[]? saltAndHash = passwordHash?.Split(':');
+        if (saltAndHash?.Length == 2)
+            return PasswordHash(password, Convert.FromBase64String(saltAndHash[0])) == passwordHash;
+        return Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(password))) == passwordHash;
     }
 
     public User? FindUser(string userName, string password)
     {
-        var passwordHash = PasswordHash(password);
         if (userName == AdminUser?.UserName)
         {
-            if (passwordHash == AdminUser?.PasswordHash)
+            if (PasswordMatches(password, AdminUser?.PasswordHash))
             {
                 return AdminUser;
             }
             return null;
         }
         foreach (User user in Models)
-            if (user.UserName == userName && user.PasswordHash == passwordHash)
+            if (user.UserName == userName && PasswordMatches(password, user.PasswordHash))
                 return user;
         return null;
     }

@@ -20,7 +20,7 @@ class SQLiteXactConfigService : XactService<XactConfig>, IXactConfigService
 
     protected override void DeleteModel(XactConfig model)
     {
-        SqliteCommand cmd = SQLiteMainDB.NewCommand();
+        using SqliteCommand cmd = SQLiteMainDB.NewCommand();
         cmd.CommandText = @"DELETE FROM xact_config WHERE id=@id";
         cmd.Parameters.AddWithValue("@id", model.ID);
         cmd.Prepare();

@@ -93,7 +93,19 @@ abstract class XactService<T> : IXactService<T> where T : XactModel
             else
             {
                 LoadModel(model);
-                InsertModel(model);
+                try
+                {
+                    InsertModel(model);
+                }
+                catch
+                {
+                    // A failed insert leaves the model new and unlisted again, so the next Save
+                    // inserts it rather than updating a row that was rolled back.
+                    Models.Remove(model);
+                    EnabledModels.Remove(model);
+                    model.IsNew = true;
+                    throw;
+                }
             }
         }
         else

@@ -69,7 +69,8 @@ public class DatabaseTests : IClassFixture<MainDbMovedAside>
     [Fact]
     public void RegexpMatchesPartOfTheTextIgnoringCase()
     {
-        Assert.Equal(["1"], Column("SELECT REGEXP('Part-A17', @pattern)", ("@pattern", "a1")));
-        Assert.Equal(["0"], Column("SELECT REGEXP('Part-A17', @pattern)", ("@pattern", "^a")));
+        // The operator form, as the record filter writes it: SQLite passes the pattern first.
+        Assert.Equal(["1"], Column("SELECT 'Part-A17' REGEXP @pattern", ("@pattern", "a1")));
+        Assert.Equal(["0"], Column("SELECT 'Part-A17' REGEXP @pattern", ("@pattern", "^a")));
     }
 }
