@@ -47,7 +47,7 @@ namespace Xact.Calculations
             JpegBitmapEncoder image = new JpegBitmapEncoder();
             image.Frames.Add(BitmapFrame.Create(visual));
 
-            // The temporary file is not deleted here, so each detection leaves one behind.
+            // FindIndent deletes the temporary file once the script has exited.
             string tempFile = System.IO.Path.GetTempFileName();
             using (FileStream writer = new FileStream(tempFile, FileMode.OpenOrCreate))
             {
@@ -101,7 +101,8 @@ namespace Xact.Calculations
             procInfo.ArgumentList.Add($"--config-file");
             procInfo.ArgumentList.Add(PrepareConfigFile());
             procInfo.ArgumentList.Add($"--input-file");
-            procInfo.ArgumentList.Add(PrepareVisualFile(visual));   //  Need to save it as a temporary jpeg file first
+            string visualFile = PrepareVisualFile(visual);
+            procInfo.ArgumentList.Add(visualFile);   //  Need to save it as a temporary jpeg file first
             procInfo.ArgumentList.Add($"--indentor");
             procInfo.ArgumentList.Add(indentorStr.ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US")));
             procInfo.ArgumentList.Add($"--load");
@@ -110,7 +111,6 @@ namespace Xact.Calculations
             Process bcproc = new Process();
             bcproc.OutputDataReceived += Bcproc_OutputDataReceived;
             bcproc.ErrorDataReceived += Bcproc_ErrorDataReceived;
-            bcproc.Exited += Bcproc_Exited;
             bcproc.StartInfo = procInfo;
 
             Logger.I("Starting detection...");
@@ -123,8 +123,14 @@ namespace Xact.Calculations
             bcproc.BeginOutputReadLine();
             bcproc.BeginErrorReadLine();
 
-            // This wait is not awaited; the Exited handler does the finishing work.
-            bcproc.WaitForExitAsync();
+            // This wait is not awaited. It ends once the process has exited and its output has been
+            // read to the end, so Bcproc_Exited parses the whole output.
+            bcproc.WaitForExitAsync().ContinueWith(_ =>
+            {
+                Bcproc_Exited(bcproc, EventArgs.Empty);
+                bcproc.Dispose();
+                File.Delete(visualFile);
+            });
         }
 
         private void Bcproc_Exited(object? sender, EventArgs e)

@@ -99,7 +99,7 @@ namespace Xact.Calculations
 
 		/// <summary>
 		/// Writes the image to a new temp file as JPEG, because the tool reads its input from a
-		/// file path.
+		/// file path. FindIndent deletes it once the tool has exited.
 		/// </summary>
 		private string PrepareVisualFile(BitmapSource visual)
 		{
@@ -174,7 +174,8 @@ namespace Xact.Calculations
 			start.RedirectStandardOutput = true;
 			start.WindowStyle = ProcessWindowStyle.Hidden;
 			// Both indent types run the same processor; only the config file differs.
-			start.ArgumentList.Add("--input-image=" + PrepareVisualFile(visual));
+			var visualFile = PrepareVisualFile(visual);
+			start.ArgumentList.Add("--input-image=" + visualFile);
 			start.ArgumentList.Add(
 				IndentType switch
 				{
@@ -200,7 +201,12 @@ namespace Xact.Calculations
 			proc.Start();
 			proc.BeginOutputReadLine();
 			proc.BeginErrorReadLine();
-			proc.WaitForExitAsync().ContinueWith(_ => Bcproc_Exited(proc, EventArgs.Empty));
+			proc.WaitForExitAsync().ContinueWith(_ =>
+			{
+				Bcproc_Exited(proc, EventArgs.Empty);
+				proc.Dispose();
+				File.Delete(visualFile);
+			});
 		}
 
 		/// <summary>
