@@ -28,8 +28,8 @@ namespace libtoupcam
 		private static readonly (int Width, int Height)[] Sizes = { (2592, 1944), (1280, 960) };
 		private static readonly DeviceV2 Device = new DeviceV2 { id = "sim0", model = new ModelV2 { name = "Simulated Camera" } };
 
-		//	One frame per size, made on first use and never freed: pData handed to the data callback
-		//	is read later on the UI thread, so it has to stay valid after Stop and Close too.
+		//	One frame per size, made on first use and never freed; pData handed to the data callback
+		//	points into it.
 		private static readonly Dictionary<int, byte[]> Frames = new Dictionary<int, byte[]>();
 
 		private DelegateDataCallbackV4? DataCallback;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Drawing.Imaging;
@@ -197,20 +198,23 @@ namespace Xact.Cameras.ToupTek
 		#region private void CamDataCallbackV4(nint pData, ref Miicam.FrameInfoV3 info, bool bSnap)
 		/// <summary>
 		/// Runs on an SDK thread. The frame info is copied because a ref parameter cannot be
-		/// captured by the lambda, and pixels are read later on the UI thread. The buffer is taken
-		/// as tightly packed BGR24, with 3 bytes per pixel and no row padding.
+		/// captured by the lambda, and the pixels are copied here, because the SDK's buffer is only
+		/// valid during this call. The buffer is taken as tightly packed BGR24, with 3 bytes per
+		/// pixel and no row padding.
 		/// </summary>
 		private void CamDataCallbackV4(nint pData, ref Miicam.FrameInfoV3 info, bool bSnap)
 		{
 			//	Called for both live and still images, so differentiate between them
 			if (pData == 0 || Application.Current == null) return;
 			var fInfo = info;
+			var pixels = new byte[(int)fInfo.width * (int)fInfo.height * 3];
+			Marshal.Copy(pData, pixels, 0, pixels.Length);
 			Application.Current.Dispatcher.BeginInvoke(() =>
 			{
 				// Once the frame that ended a pause has been raised, frames are dropped until
 				// ResumeCam. The stream itself keeps running.
 				if (! RaiseImageEvents) return;
-				var source = BitmapSource.Create((int)fInfo.width, (int)fInfo.height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, pData, ((int)fInfo.width * (int)fInfo.height) * 3, (int)fInfo.width * 3);
+				var source = BitmapSource.Create((int)fInfo.width, (int)fInfo.height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, pixels, (int)fInfo.width * 3);
 				if (bSnap)
 				{
 					RaiseOnStillImageEvent(source);
@@ -253,15 +257,14 @@ namespace Xact.Cameras.ToupTek
 
 		#region private void OnCamError()
 		/// <summary>
-		/// Only the state is set to Closed; the handle is not closed, so a later OpenCam opens a
-		/// new one.
+		/// The handle is closed along with the state, so a later OpenCam opens a new one.
 		/// </summary>
 		private void OnCamError()
 		{
 			Logger.T("OnCamError");
 
 			//	State change
-			State = StateType.Closed;
+			CloseCam();
 		}
 		#endregion
 
@@ -271,7 +274,7 @@ namespace Xact.Cameras.ToupTek
 			Logger.T("OnCamDisconnect");
 
 			//	State change
-			State = StateType.Closed;
+			CloseCam();
 		}
 		#endregion
 
@@ -296,11 +299,15 @@ namespace Xact.Cameras.ToupTek
 				int hY = ((int)(fInfo.height - hh)) / 2;
 				Cam.put_AWBAuxRect(0, hY, (int)fInfo.width, hh);
 				Cam.put_AEAuxRect( 0, hY, (int)fInfo.width, hh);
+				LiveImage?.Dispose();
 				LiveImage = new Bitmap((int)fInfo.width, (int)fInfo.height, PixelFormat.Format24bppRgb);
 			}
 
 			var bitmapData = LiveImage.LockBits(new Rectangle(0, 0, LiveImage.Width, LiveImage.Height), ImageLockMode.ReadWrite, LiveImage.PixelFormat);
 			int r = Cam.PullImageV3(bitmapData.Scan0, 0, 24, 0, out _);
+			// The pixels are copied out while the bits are still locked, row by row at the
+			// bitmap's own stride, which pads each row to a multiple of 4 bytes.
+			var source = BitmapSource.Create(bitmapData.Width, bitmapData.Height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, bitmapData.Scan0, bitmapData.Stride * bitmapData.Height, bitmapData.Stride);
 			LiveImage.UnlockBits(bitmapData);
 			if (r < 0)
 			{
@@ -308,9 +315,6 @@ namespace Xact.Cameras.ToupTek
 				return;
 			}
 
-			// This reads Scan0 after UnlockBits. It also assumes the stride is width times 3,
-			// which only holds when width times 3 is a multiple of 4.
-			var source = BitmapSource.Create(bitmapData.Width, bitmapData.Height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, bitmapData.Scan0, bitmapData.Width * bitmapData.Height * 3, bitmapData.Width * 3);
 			RaiseOnLiveImageEvent(source);
 		}
 		#endregion
@@ -331,11 +335,13 @@ namespace Xact.Cameras.ToupTek
 
 			if (StillImage == null || fInfo.width != StillImage.Width || fInfo.height != StillImage.Height)
 			{
+				StillImage?.Dispose();
 				StillImage = new Bitmap((int)fInfo.width, (int)fInfo.height, PixelFormat.Format24bppRgb);
 			}
 
 			var bitmapData = StillImage.LockBits(new Rectangle(0, 0, StillImage.Width, StillImage.Height), ImageLockMode.ReadWrite, StillImage.PixelFormat);
 			int r = Cam.PullImageV3(bitmapData.Scan0, 0, 24, 0, out _);
+			var source = BitmapSource.Create(bitmapData.Width, bitmapData.Height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, bitmapData.Scan0, bitmapData.Stride * bitmapData.Height, bitmapData.Stride);
 			StillImage.UnlockBits(bitmapData);
 			if (r < 0)
 			{
@@ -343,7 +349,6 @@ namespace Xact.Cameras.ToupTek
 				return;
 			}
 
-			var source = BitmapSource.Create(bitmapData.Width, bitmapData.Height, 96, 96, System.Windows.Media.PixelFormats.Bgr24, null, bitmapData.Scan0, bitmapData.Width * bitmapData.Height * 3, bitmapData.Width * 3);
 			RaiseOnStillImageEvent(source);
 			if (StopAfterSnap)
 			{
@@ -483,7 +488,8 @@ namespace Xact.Cameras.ToupTek
 		/// </summary>
 		protected override void PauseCam()
 		{
-			StopAfterSnap = true;
+			// A camera that is not streaming takes no snap, so nothing is left to stop after one.
+			StopAfterSnap = StateType.Started == State;
 			SnapImage();
 		}
 		#endregion

@@ -99,6 +99,7 @@ namespace Xact.Cameras.ToupTek
             Resolution r = LiveResolutions[LiveResolutionIdx];
             // The bitmap is sized for the current resolution; OnCamImage pulls frames straight
             // into its pixel buffer.
+            LiveImage?.Dispose();
             LiveImage = new System.Drawing.Bitmap(r.Width, r.Heigth, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             Cam.put(Uvcsam.eCMD.FORMAT, 2);
@@ -210,8 +211,12 @@ namespace Xact.Cameras.ToupTek
             System.Drawing.Imaging.BitmapData data = LiveImage.LockBits(
                 new System.Drawing.Rectangle(0, 0, LiveImage.Width, LiveImage.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, LiveImage.PixelFormat);
             // The pull writes into the locked buffer; the BitmapSource below copies from Scan0
-            // after UnlockBits.
+            // before UnlockBits.
             int hResult = Cam.pull(data.Scan0);
+
+            // Stride is width * 3 with no row padding, matching the 24-bit layout requested with
+            // FORMAT 2.
+            BitmapSource bitmap = BitmapSource.Create(data.Width, data.Height, 96, 96, PixelFormats.Bgr24, null, data.Scan0, data.Width * data.Height * 3, data.Width * 3);
             LiveImage.UnlockBits(data);
 
             if (0 > hResult)
@@ -219,10 +224,6 @@ namespace Xact.Cameras.ToupTek
                 Logger.E("pull() failed");
                 return;
             }
-
-            // Stride is width * 3 with no row padding, matching the 24-bit layout requested with
-            // FORMAT 2.
-            BitmapSource bitmap = BitmapSource.Create(data.Width, data.Height, 96, 96, PixelFormats.Bgr24, null, data.Scan0, data.Width * data.Height * 3, data.Width * 3);
 
             // Snap takes the next frame as a still image instead of a live frame; PauseCam also
             // stops the camera after that frame.
@@ -282,7 +283,8 @@ namespace Xact.Cameras.ToupTek
         /// </summary>
         protected override void PauseCam()
         {
-            StopAfterSnap = true;
+            // A camera that is not streaming takes no snap, so nothing is left to stop after one.
+            StopAfterSnap = StateType.Started == State;
             SnapImage();
         }
 
@@ -482,8 +484,8 @@ namespace Xact.Cameras.ToupTek
         // Power frequency
         public override PowerFreq PowerFrequency
         {
-            get { Cam.get(Uvcsam.eCMD.RES, out int result); return IntToPowerFreq(result); }
-            set => Cam.put(Uvcsam.eCMD.RES, PowerFreqToInt(value));
+            get { Cam.get(Uvcsam.eCMD.HZ, out int result); return IntToPowerFreq(result); }
+            set => Cam.put(Uvcsam.eCMD.HZ, PowerFreqToInt(value));
 
             // Perhaps update resolutions too?
         }
