@@ -30,15 +30,20 @@ public partial class XactCalibrationPicker : UserControl {
     }
 
     /// <summary>
-    /// Also runs when the property is cleared; a null provider then reaches SetBinding, which does
-    /// not accept a null target.
+    /// Also runs when the property is cleared; a replaced provider is let go of, and a null one
+    /// gets no binding.
     /// </summary>
     private static void OnCalibrationProviderChanged( DependencyObject d, DependencyPropertyChangedEventArgs e ) {
         var instance = d as XactCalibrationPicker;
 
+        if( e.OldValue is CalibrationProvider oldProvider )
+            BindingOperations.ClearBinding( oldProvider, CalibrationProvider.CalibrationProperty );
+        if( instance.CalibrationProvider == null )
+            return;
+
         // The binding goes on the provider, with the combo box as its source, so the selected item
         // is pushed into the provider's Calibration and a change in the provider moves the
-        // selection. A provider that was replaced keeps its earlier binding.
+        // selection.
         BindingOperations.SetBinding( instance.CalibrationProvider, CalibrationProvider.CalibrationProperty, new Binding() {
             Source = instance.CalibrationComboBox,
             Path = new PropertyPath( Selector.SelectedItemProperty ),

@@ -95,11 +95,16 @@ public partial class XactObjectivePicker : UserControl {
    }
 
    /// <summary>
-   /// The binding targets the new provider only. A previously bound provider keeps its binding, and
-   /// a null new value would make SetBinding throw.
+   /// The binding targets the new provider only. A previously bound provider is let go of, and a
+   /// null new value gets no binding.
    /// </summary>
    private static void CalibrationProviderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
       XactObjectivePicker self = d as XactObjectivePicker;
+
+      if (e.OldValue is CalibrationProvider oldProvider)
+         BindingOperations.ClearBinding(oldProvider, CalibrationProvider.ObjectiveProperty);
+      if (self.CalibrationProvider == null)
+         return;
 
       //Set binding for CalibrationProvider.Objective to XactObjectivePicker's ObjectiveComboBox.SelectedItem
       Binding binding = new();

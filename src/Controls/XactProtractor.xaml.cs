@@ -106,31 +106,28 @@ namespace Xact.Controls
             double dy2 = YB2 - YB1;
             double a2 = Math.Atan2(dy2, dx2);
             // Atan2 gives each direction in (-π, π], so the difference lies in (-2π, 2π) and is
-            // shifted by π. For example, A along +y (π/2) and B along +x (0) give π/2, and
+            // shifted by π, or by 2π below -π, into [0, π]. For example, A along +y (π/2) and B along +x (0) give π/2, and
             // swapping the lines gives -π/2, which is shifted to π/2.
             double dAngle = a1 - a2;
-            if (dAngle < 0)
+            if (dAngle < -Math.PI)
+                Angle = dAngle + 2 * Math.PI;
+            else if (dAngle < 0)
                 Angle = dAngle + Math.PI;
             else if (dAngle > Math.PI)
                 Angle = dAngle - Math.PI;
             else
                 Angle = dAngle;
 
-            // Each line is put in slope-intercept form. A vertical line, where dx is zero, gives
-            // an infinite slope.
-            double s1 = (YA2 - YA1) / dx1;
-            double k1 = YA1 - s1 * XA1;
-            double s2 = dy2 / dx2;
-            double k2 = YB1 - s2 * XB1;
-
-            // For example, A (0,0)→(10,10) has s1=1 and k1=0, and B (0,10)→(10,0) has s2=-1 and
-            // k2=10. Then x=(0-10)/(-1-1)=5 and y=5.
-            double x = (k1 - k2) / (s2 - s1);
-            double y = s1 * x + k1;
-            // A NaN result, such as 0/0 from coincident lines or a zero-length line, is reported
-            // as 0.
-            IntX = double.IsNaN(x) ? 0 : x;
-            IntY = double.IsNaN(y) ? 0 : y;
+            // The crossing lies at the fraction t along line A where it meets line B, so a
+            // vertical line needs no slope. For example, A (0,0)→(10,10) and B (0,10)→(10,0) give
+            // t=(0*-10-10*10)/(10*-10-10*10)=0.5, so x=5 and y=5.
+            double t = ((XB1 - XA1) * dy2 - (YB1 - YA1) * dx2) / (dx1 * dy2 - dy1 * dx2);
+            double x = XA1 + t * dx1;
+            double y = YA1 + t * dy1;
+            // A result that is not finite, such as from parallel or coincident lines or a
+            // zero-length line, is reported as 0.
+            IntX = double.IsFinite(x) ? x : 0;
+            IntY = double.IsFinite(y) ? y : 0;
 
             // The label sits 15 units right of and below the first point of line A, in the same
             // units as the coordinates.

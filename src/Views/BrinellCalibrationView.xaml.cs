@@ -35,12 +35,15 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            // Nothing is saved until an objective and a test method are chosen: the method names
+            // the calibration, and one without an objective breaks every later FindCalibration.
+            if (ObjectiveComboBox.SelectedItem == null || TestMethodsComboBox.SelectedItem == null)
+                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitRealLength = Calculator.Dimention;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;
-            // The key BrinellCalibrationProvider looks up, e.g. "HBW 10/3000". With no test method
-            // selected, testMethod is null and this throws before anything is saved.
+            // The key BrinellCalibrationProvider looks up, e.g. "HBW 10/3000".
             var testMethod = TestMethodsComboBox.SelectedItem as BrinellTestMethod;
             CalibrationRecord.ParameterString = $"HBW {testMethod.Indentor.Diameter}/{testMethod.Load.Load}";
 

@@ -34,12 +34,15 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            // Nothing is saved until an objective and a load are chosen: the load names the
+            // calibration, and one without an objective breaks every later FindCalibration.
+            if (ObjectiveComboBox.SelectedItem == null || TestLoadsComboBox.SelectedItem == null)
+                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitRealLength = Calculator.Dimention;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;
-            // The key KnoopCalibrationProvider looks up, e.g. "HK 0.5". With no test load
-            // selected, testLoad is null and this throws before anything is saved.
+            // The key KnoopCalibrationProvider looks up, e.g. "HK 0.5".
             var testLoad = TestLoadsComboBox.SelectedItem as TestLoad;
             CalibrationRecord.ParameterString = $"HK {testLoad.Load}";
 

@@ -31,6 +31,10 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            // Nothing is saved until an objective is chosen: a calibration without one breaks
+            // every later FindCalibration.
+            if (ObjectiveComboBox.SelectedItem == null)
+                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;

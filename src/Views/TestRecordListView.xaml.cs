@@ -53,6 +53,9 @@ namespace Xact.Views
                 // stays in step with the list.
                 SelectedTestRecords.Remove(testRecord);
                 SelectedReportCount = SelectedTestRecords.Count;
+                // A record deleted unselected leaves the count as it was, so the flags are
+                // recomputed against the shorter list here.
+                SelectedReportCountChanged(this, new DependencyPropertyChangedEventArgs(SelectedReportCountProperty, SelectedReportCount, SelectedReportCount));
             }
         }
 
@@ -184,8 +187,9 @@ namespace Xact.Views
         private void ViewReportButton_Click(object sender, RoutedEventArgs e)
         {
             // A fresh temporary file with a .pdf extension is used on each view, so the shell
-            // opens it with the PDF handler and earlier viewed reports are not overwritten.
-            ReportConfiguraion.OutputFile = Path.ChangeExtension(Path.GetTempFileName(), ".pdf");
+            // opens it with the PDF handler and earlier viewed reports are not overwritten. Only
+            // its name is made here, so no empty file is left beside it.
+            ReportConfiguraion.OutputFile = Path.ChangeExtension(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), ".pdf");
             TestReport report = new TestReport(ReportConfiguraion);
             report.AddTestRecord((sender as Button).DataContext as TestRecord);
             report.CreateReport();
@@ -232,7 +236,7 @@ namespace Xact.Views
 
         private void ViewCombinationReportButton_Click(object sender, RoutedEventArgs e)
         {
-            ReportConfiguraion.OutputFile = Path.ChangeExtension(Path.GetTempFileName(), ".pdf");
+            ReportConfiguraion.OutputFile = Path.ChangeExtension(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), ".pdf");
             TestReport report = new TestReport(ReportConfiguraion);
             foreach (var testRecord in SelectedTestRecords) report.AddTestRecord(testRecord);
             report.CreateReport();

@@ -72,12 +72,14 @@ namespace Xact.Views
         /// </summary>
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            // Nothing is saved until an objective and a load are chosen: the load names the
+            // calibration, and one without an objective breaks every later FindCalibration.
+            if (ObjectiveComboBox.SelectedItem == null || TestLoadsComboBox.SelectedItem == null)
+                return;
             CalibrationRecord.SourceResolutionWidth = MeasurementCanvas.SourceImageWidth;
             CalibrationRecord.UnitRealLength = Calculator.Dimention;
             CalibrationRecord.UnitMeasuredLength = MeasurementCanvas.MeasuredAverage;
             CalibrationRecord.Objective = ObjectiveComboBox.SelectedItem as Objective;
-            // With no test load selected, testLoad is null and building ParameterString throws
-            // before anything is saved.
             var testLoad = TestLoadsComboBox.SelectedItem as TestLoad;
             CalibrationRecord.ParameterString = $"HV {testLoad.Load}";
 
