@@ -245,6 +245,8 @@ public class Session : DependencyObject
     // The returned notification handle is discarded, so it is never passed to
     // UnregisterDeviceNotification.
     _ = RegisterDeviceNotification(windowHandle, buffer, 0);
+    // The call keeps its own copy of the filter, so the buffer is freed right after it.
+    Marshal.FreeHGlobal(buffer);
   }
 
   public event EventHandler<WindowMessageEventArgs>? OnWindowMessage;

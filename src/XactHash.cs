@@ -9,7 +9,7 @@ namespace Xact
         /// <summary>
         /// Hashes the UTF-8 bytes and lowercases the hex, giving 64 characters.
         /// </summary>
-        public static string Sha256(string input) => Convert.ToHexString(SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(input))).ToLower();
+        public static string Sha256(string input) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(input))).ToLower();
 
         public static string ShortSha256(string input)
         {

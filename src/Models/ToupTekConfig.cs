@@ -298,6 +298,16 @@ namespace Xact.Models
         private ToupTekCamera _Camera = null;
         #endregion Properties
 
+        /// <summary>
+        /// Each config gets lists of its own: the collection given as the properties' default is a
+        /// single instance that every config would share.
+        /// </summary>
+        public ToupTekConfig()
+        {
+            LiveResolutions = new ObservableCollection<Resolution>();
+            StillResolutions = new ObservableCollection<Resolution>();
+        }
+
 
         public ObservableCollection<Resolution> LiveResolutions
         {

@@ -24,7 +24,7 @@ namespace Xact.Models
 
         public static readonly DependencyProperty PasswordHashProperty =
        DependencyProperty.Register(
-           "MyProperty",
+           nameof(PasswordHash),
            typeof(string),
            typeof(User), new PropertyMetadata(""));
 
