@@ -536,8 +536,9 @@ namespace Xact.Reports
                     CurrentPage.DrawEllipse(new XPen(TestColors[i % TestColors.Count], 0.5), new XSolidBrush(TestColors[i % TestColors.Count]), xDot - FromMillimeter(0.7), yPoint - FromMillimeter(0.7), FromMillimeter(1.4), FromMillimeter(1.4));
                     CurrentPage.DrawString($"{sample.Result:0.00}", Font40, XBrushes.Black, xDot + FromMillimeter(1), yPoint + FromMillimeter(0.7));
                 }
-                // Labels the test at its leftmost point, which is the last stored sample. This
-                // throws on a test with no samples.
+                // Labels the test at its leftmost point, which is the last stored sample; a test
+                // with no samples has no point to label.
+                if (tr.TestSamples.Count == 0) continue;
                 var testSampleDesc = tr.TestSamples[^1];
                 double yStaPoint = graphScale.originY - scaleHeight(testSampleDesc.Result, ref graphScale);
                 double xStaPoint = graphStart + (allSequential ? gap * tr.SampleGap : gap);
@@ -608,13 +609,8 @@ namespace Xact.Reports
                 DrawSamples(tr, i);
             }
             DrawApprovedByLabel();
-            // Save errors are swallowed, so the caller gets no signal that the file was not
-            // written.
-            try
-            {
-                ReportDocument.Save(ReportConfiguration.OutputFile);
-            }
-            catch { }
+            // A save error goes on to the caller, which then knows the file was not written.
+            ReportDocument.Save(ReportConfiguration.OutputFile);
         }
 
         /// <summary>

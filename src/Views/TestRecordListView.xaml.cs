@@ -176,7 +176,15 @@ namespace Xact.Views
                 ReportConfiguraion.OutputFile = dlgPDF.FileName;
                 TestReport report = new TestReport(ReportConfiguraion);
                 report.AddTestRecord((sender as Button).DataContext as TestRecord);
-                report.CreateReport();
+                try
+                {
+                    report.CreateReport();
+                }
+                catch (Exception ex)
+                {
+                    // A report that could not be written, say to a locked file, is told of.
+                    XactToast.NewToast(XactToastType.ERROR, ex.Message);
+                }
             }
 
             // The popup is closed whether or not the dialog was confirmed.
@@ -227,7 +235,14 @@ namespace Xact.Views
                 ReportConfiguraion.OutputFile = dlgPDF.FileName;
                 TestReport report = new TestReport(ReportConfiguraion);
                 foreach (var testRecord in SelectedTestRecords) report.AddTestRecord(testRecord);
-                report.CreateReport();
+                try
+                {
+                    report.CreateReport();
+                }
+                catch (Exception ex)
+                {
+                    XactToast.NewToast(XactToastType.ERROR, ex.Message);
+                }
             }
 
             Popup popup = (sender as Button).Tag as Popup;
