@@ -205,9 +205,6 @@ WHERE
                     }
 
                     command.Transaction.Commit();
-                    // A new sample is marked as stored only once this commit has kept its row; the
-                    // next Save then issues an UPDATE for it. After a rollback the new samples stay
-                    // new, so the next Save inserts them again.
                     foreach (TestSample sample in model.TestSamples)
                         sample.IsNew = false;
                 }
