@@ -35,7 +35,7 @@ namespace Xact.Services
 		public static ITestLoadService BrinellTestLoadService { get; } = TestLoadServices[TestRecordType.BRINELL];
 		public static ITestLoadService VickersTestLoadService { get; } = TestLoadServices[TestRecordType.VICKERS];
 		public static ITestLoadService KnoopTestLoadService { get; } = TestLoadServices[TestRecordType.KNOOP];
-		public static IBrinellTestMethodService BrinellTestMethodService { get; } = new SQLBrinellTestMethodService();
+		public static IBrinellTestMethodService BrinellTestMethodService { get; } = new SQLiteBrinellTestMethodService();
 		public static ITestRecordService TestRecordService { get; } = new SQLiteTestRecordService();
 		public static IDynamicLabelService DynamicLabelService { get; } = new SQLiteDynamicLabelService();
 		public static IXactConfigService XactConfigService { get; } = new SQLiteXactConfigService();

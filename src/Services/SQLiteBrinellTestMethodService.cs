@@ -4,7 +4,7 @@ using Xact.Models;
 
 namespace Xact.Services
 {
-	class SQLBrinellTestMethodService : XactService<BrinellTestMethod>, IBrinellTestMethodService
+	class SQLiteBrinellTestMethodService : XactService<BrinellTestMethod>, IBrinellTestMethodService
 	{
 		/// <summary>
 		/// Indentor and load are resolved through their own services by id, so the ids stored here
