@@ -139,7 +139,7 @@ WHERE
 		/// <summary>
 		/// Block calibration method for each test type. Any other type uses the micrometer.
 		/// </summary>
-		static internal CalibrationMethods at(TestRecordType testRecordType)
+		static internal CalibrationMethods BlockCalibrationMethod(TestRecordType testRecordType)
 		{
 			return testRecordType switch
 			{
@@ -155,7 +155,7 @@ WHERE
 		/// </summary>
 		public Calibration FindCalibration(Objective objective, TestRecordType testRecordType, string parameterString)
 		{
-			return FindCalibration(objective, at(testRecordType), parameterString, true);
+			return FindCalibration(objective, BlockCalibrationMethod(testRecordType), parameterString, true);
 		}
 	}
 
