@@ -41,7 +41,7 @@ namespace Xact.MainDB
 				if(DBRevision > (Updates.Length - 1))
 				{
 					string err = "DB belongs to a more recent version of the application.";
-					var result = XactMessageBox.Show(
+					XactMessageBox.Show(
 						"Error: " + err + " Program will be shut down!",
 						XactMessageBoxTypes.CRITICAL,
 						XactMessageBoxButtons.OK);
