@@ -187,15 +187,15 @@ namespace Xact.Calculations
 				start.ArgumentList.Add(s);
 
 			Process proc = new Process();
-			proc.OutputDataReceived += Bcproc_OutputDataReceived;
-			proc.ErrorDataReceived += Bcproc_ErrorDataReceived;
+			proc.OutputDataReceived += Proc_OutputDataReceived;
+			proc.ErrorDataReceived += Proc_ErrorDataReceived;
 			proc.StartInfo = start;
 
 			Logger.I("Starting detection...");
 			// Set before the process starts, so listeners see the busy state before any output
-			// arrives. Bcproc_Exited sets it back.
+			// arrives. Proc_Exited sets it back.
 			IsIdle = false;
-			// Collected output is cleared for each run; Bcproc_Exited parses it once the process and
+			// Collected output is cleared for each run; Proc_Exited parses it once the process and
 			// its redirected output have finished.
 			XactcvOutput = "";
 			proc.Start();
@@ -203,7 +203,7 @@ namespace Xact.Calculations
 			proc.BeginErrorReadLine();
 			proc.WaitForExitAsync().ContinueWith(_ =>
 			{
-				Bcproc_Exited(proc, EventArgs.Empty);
+				Proc_Exited(proc, EventArgs.Empty);
 				proc.Dispose();
 				File.Delete(visualFile);
 			});
@@ -213,7 +213,7 @@ namespace Xact.Calculations
 		/// Only the first output line is parsed. It must hold exactly 11 space-separated numbers in
 		/// invariant culture: the centre, four corners, then the slope.
 		/// </summary>
-		private void Bcproc_Exited(object sender, EventArgs e)
+		private void Proc_Exited(object sender, EventArgs e)
 		{
 			// During shutdown there is no dispatcher to marshal onto, so the result is dropped.
 			if (Application.Current == null)
@@ -270,7 +270,7 @@ namespace Xact.Calculations
 		/// <summary>
 		/// The tool's error stream goes to the trace log only; it never affects the result.
 		/// </summary>
-		private void Bcproc_ErrorDataReceived(object sender, DataReceivedEventArgs e)
+		private void Proc_ErrorDataReceived(object sender, DataReceivedEventArgs e)
 		{
 			if (e.Data != null && e.Data.Length > 0)
 				if (Application.Current != null)
@@ -288,7 +288,7 @@ namespace Xact.Calculations
 		/// <summary>
 		/// Lines are added on the UI thread, so this buffer is only changed from one thread.
 		/// </summary>
-		private void Bcproc_OutputDataReceived(object sender, DataReceivedEventArgs e)
+		private void Proc_OutputDataReceived(object sender, DataReceivedEventArgs e)
 		{
 			if (e.Data != null && e.Data.Length > 0)
 				if (Application.Current != null)
