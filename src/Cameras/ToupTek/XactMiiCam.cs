@@ -93,11 +93,11 @@ namespace Xact.Cameras.ToupTek
 			if (State != StateType.Closed) return;
 
 			//	Bail if no connected camera found
-			Miicam.DeviceV2[] devies = Miicam.EnumV2();
-			if (devies.Length == 0) return;
+			Miicam.DeviceV2[] devices = Miicam.EnumV2();
+			if (devices.Length == 0) return;
 
 			// Only the first enumerated device is ever opened; any others are ignored.
-			var dev = devies[0];
+			var dev = devices[0];
 			Cam = Miicam.Open(dev.id);
 			if (Cam == null)
 			{
