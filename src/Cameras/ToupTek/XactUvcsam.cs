@@ -108,9 +108,9 @@ namespace Xact.Cameras.ToupTek
             else
             {
                 // Both the white balance and exposure regions cover the full width and the middle
-                // half of the height; for 1080 rows: emg 270, top 405, bottom 675.
-                int awb_emg = r.Heigth / 4;
-                int awb_top = (r.Heigth - awb_emg) / 2;
+                // quarter of the height; for 1080 rows: height 270, top 405, bottom 675.
+                int awb_height = r.Heigth / 4;
+                int awb_top = (r.Heigth - awb_height) / 2;
                 int awb_bottom = r.Heigth - awb_top;
                 Cam.put(Uvcsam.eCMD.AWB_ROILEFT, 0);
                 Cam.put(Uvcsam.eCMD.AWB_ROITOP, awb_top);
@@ -531,8 +531,8 @@ namespace Xact.Cameras.ToupTek
             // Do a new white balance automatically, once. Updates will be made to the Temperature property and such.
 
             Resolution res = LiveResolutions[LiveResolutionIdx];
-            int awb_emg = res.Heigth / 4;
-            int awb_top = (res.Heigth - awb_emg) / 2;
+            int awb_height = res.Heigth / 4;
+            int awb_top = (res.Heigth - awb_height) / 2;
             int awb_bottom = res.Heigth - awb_top;
             // Mode 2 is set before the region change and mode 3 after it, so the new region is in
             // place when the one-time balance runs.
