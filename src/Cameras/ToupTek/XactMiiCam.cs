@@ -501,16 +501,14 @@ namespace Xact.Cameras.ToupTek
 		/// </summary>
 		public override bool ProbeArrival()
 		{
-			var devices = Miicam.EnumV2();
-			return devices.Length != 0;
+			return Miicam.EnumV2().Length != 0;
 		}
 		#endregion
 
 		#region public override bool ProbeRemoval()
 		public override bool ProbeRemoval()
 		{
-			var devices = Miicam.EnumV2();
-			return devices.Length == 0;
+			return Miicam.EnumV2().Length == 0;
 		}
 		#endregion
 	}
