@@ -78,10 +78,9 @@ namespace AppView
         #region Menu
 
         /// <summary>
-        /// Each master view joins the menu with one line here, added by the issue that brings the
-        /// view into the build: its group, its text, its icon (a Font Awesome code point), the
-        /// view and its visibility decider (null: always shown). The order of the lines is the
-        /// order of the menu.
+        /// Each master view joins the menu with one line here: its group, its text, its icon (a
+        /// Font Awesome code point), the view and its visibility decider (null: always shown). The
+        /// order of the lines is the order of the menu.
         /// </summary>
         private void BuildMenu()
         {
