@@ -43,7 +43,7 @@ namespace Xact.Controls
 			// so subscribers read the current flag.
 			tlp.LimitsUpdated?.Invoke(tlp, new OnLimitsUpdatedArgs(tlp.IsLimitsSet, tlp.HighLimit, tlp.LowLimit));
 
-			(d as XactTestLimitProvider).SaveState();
+			tlp.SaveState();
 		}
 
 		/// <summary>

@@ -74,7 +74,7 @@ namespace Xact.Views
             // of the new result can't stay selected unseen.
             ClearSelected();
 
-            ITestRecordService testRecordService = ServiceFactory.TestRecordService as ITestRecordService;
+            ITestRecordService testRecordService = ServiceFactory.TestRecordService;
             // With no type chosen, the filter falls back to NONE.
             TestRecordType testRecordType = TestTypeComboBox.SelectedItem == null ? TestRecordType.NONE : (TestRecordType)TestTypeComboBox.SelectedItem;
             Client client = ClientComboBox.SelectedItem as Client;

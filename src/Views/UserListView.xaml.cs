@@ -53,7 +53,7 @@ namespace Xact.Views
             }
             // The popup is reached through the password box's Tag, not the button's Tag, so the
             // XAML must chain button, password box and popup in that order.
-            Popup popup = (passwordBox as FrameworkElement).Tag as Popup;
+            Popup popup = passwordBox.Tag as Popup;
             popup.IsOpen = false;
         }
 
