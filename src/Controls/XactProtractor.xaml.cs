@@ -142,8 +142,7 @@ namespace Xact.Controls
         /// </summary>
         static void CoordinateChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XactProtractor p = d as XactProtractor;
-            p.UpdatePosition();
+            (d as XactProtractor).UpdatePosition();
         }
 
         public static readonly DependencyProperty XA1Property = DependencyProperty.Register("XA1", typeof(double), typeof(XactProtractor), new PropertyMetadata(0.0, new PropertyChangedCallback(CoordinateChangedCallback)));

@@ -130,8 +130,7 @@ namespace Xact.Controls
 
 		private static void SessionCodeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			XactTestLimitProvider tlp = d as XactTestLimitProvider;
-			tlp.LoadState();
+			(d as XactTestLimitProvider).LoadState();
 		}
 
 		public string SessionCode

@@ -36,8 +36,7 @@ namespace Xact.Converters
         {
             // The direct cast means only a bool is accepted. A null or any other type throws
             // instead of falling back to a colour.
-            var boolValue = (bool)value;
-            return boolValue ? WhenTrue : WhenFalse;
+            return (bool)value ? WhenTrue : WhenFalse;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
