@@ -168,8 +168,8 @@ namespace Xact.Views
         {
             SarializableCalibrationList scl = new();
             // Takes the service's models as they are at call time.
-            foreach (var savedState in ServiceFactory.CalibrationService.Models)
-                scl.SarializableCalibrations.Add(new SarializableCalibration(savedState));
+            foreach (var calibration in ServiceFactory.CalibrationService.Models)
+                scl.SarializableCalibrations.Add(new SarializableCalibration(calibration));
             return scl;
         }
 

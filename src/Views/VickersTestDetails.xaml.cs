@@ -42,9 +42,9 @@ namespace Xact.Views
             {
                 var state = new VickersTestDetailsState();
                 state.TestMethodsComboBoxSelectedIndex = TestLoadsComboBox.SelectedIndex;
-                string scriptListStateFile = XactFiles.StateFile(@"VickersTestDetails.state.json");
+                string stateFile = XactFiles.StateFile(@"VickersTestDetails.state.json");
                 string jsonString = JsonSerializer.Serialize(state);
-                using (StreamWriter outputFile = new StreamWriter(scriptListStateFile))
+                using (StreamWriter outputFile = new StreamWriter(stateFile))
                 {
                     outputFile.Write(jsonString);
                 }
@@ -62,14 +62,14 @@ namespace Xact.Views
         {
             try
             {
-                string scriptListStateFile = XactFiles.StateFile(@"VickersTestDetails.state.json");
-                using (StreamReader reader = new StreamReader(scriptListStateFile))
+                string stateFile = XactFiles.StateFile(@"VickersTestDetails.state.json");
+                using (StreamReader reader = new StreamReader(stateFile))
                 {
                     var json = reader.ReadToEnd();
-                    VickersTestDetailsState obj = JsonSerializer.Deserialize<VickersTestDetailsState>(json);
+                    VickersTestDetailsState state = JsonSerializer.Deserialize<VickersTestDetailsState>(json);
                     // Setting the index raises SelectionChanged, but SaveState returns early
                     // because StateLoaded is still false.
-                    TestLoadsComboBox.SelectedIndex = obj.TestMethodsComboBoxSelectedIndex;
+                    TestLoadsComboBox.SelectedIndex = state.TestMethodsComboBoxSelectedIndex;
                 }
             }
             catch

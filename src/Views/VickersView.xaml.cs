@@ -34,11 +34,11 @@ namespace Xact.Views
         {
             // With an offset of 0 the reticles sit exactly on the outermost corners. The
             // calibration window uses 5 instead.
-            var overrage = 0;
-            MeasurementCanvas.LeftReticleLine.Position = new double[] { e.X1, e.X2, e.X3, e.X4 }.Min() - overrage;
-            MeasurementCanvas.TopReticleLine.Position = new double[] { e.Y1, e.Y2, e.Y3, e.Y4 }.Min() - overrage;
-            MeasurementCanvas.RightReticleLine.Position = new double[] { e.X1, e.X2, e.X3, e.X4 }.Max() + overrage; ;
-            MeasurementCanvas.BottomReticleLine.Position = new double[] { e.Y1, e.Y2, e.Y3, e.Y4 }.Max() + overrage; ;
+            var offset = 0;
+            MeasurementCanvas.LeftReticleLine.Position = new double[] { e.X1, e.X2, e.X3, e.X4 }.Min() - offset;
+            MeasurementCanvas.TopReticleLine.Position = new double[] { e.Y1, e.Y2, e.Y3, e.Y4 }.Min() - offset;
+            MeasurementCanvas.RightReticleLine.Position = new double[] { e.X1, e.X2, e.X3, e.X4 }.Max() + offset; ;
+            MeasurementCanvas.BottomReticleLine.Position = new double[] { e.Y1, e.Y2, e.Y3, e.Y4 }.Max() + offset; ;
             MeasurementCanvas.IsInMeasurementMode = true;
         }
 
