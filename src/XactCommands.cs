@@ -56,8 +56,7 @@ public class XactSUCommandVisibilityDecider : XactCommandVisibilityDecider
 
   private static void OnIsSuperUserChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
   {
-    var command = d as XactSUCommandVisibilityDecider;
-    command?.Validate();
+    (d as XactSUCommandVisibilityDecider)?.Validate();
   }
 
   private static readonly DependencyProperty IsSuperUserProperty =
@@ -106,8 +105,7 @@ public class XactAdminCommandVisibilityDecider : XactCommandVisibilityDecider
 
   private static void OnIsAdminChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
   {
-    var command = d as XactAdminCommandVisibilityDecider;
-    command?.Validate();
+    (d as XactAdminCommandVisibilityDecider)?.Validate();
   }
 
   private static readonly DependencyProperty IsAdminProperty =
@@ -167,8 +165,7 @@ public class XactAndAggragateCommandVisibilityDecider : XactCommandVisibilityDec
 
   private static void OnParameterChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
   {
-    var command = d as XactAndAggragateCommandVisibilityDecider;
-    command?.Validate();
+    (d as XactAndAggragateCommandVisibilityDecider)?.Validate();
   }
 
   public static readonly DependencyProperty Command1VisibilityProperty =
