@@ -343,7 +343,7 @@ namespace Xact.Reports
         private double GraphWidth => PrintableWidth;
         private void DrawGraph()
         {
-            // If PageRegister + GraphHeight has max out of printable area then new page
+            // If PageYRegister + GraphHeight has max out of printable area then new page
             if (PageYRegister + GraphHeight > PageCutoffVertical)
             {
                 // A page too short for the chart moves it to a fresh page.
